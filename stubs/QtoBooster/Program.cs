@@ -1,0 +1,7 @@
+// Stand-in for the QTOBooster product executable; it does nothing when run.
+static class Program
+{
+    static void Main()
+    {
+    }
+}

@@ -17,7 +17,7 @@ namespace ILStandardLIB
         /// </summary>
         public static string ApplicationFolder
         {
-            get { return Path.GetDirectoryName(typeof(ilStandardLIB).Assembly.Location); }
+            get { return AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar); }
         }
 
         /// <summary>

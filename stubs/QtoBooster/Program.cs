@@ -1,4 +1,4 @@
-// Stand-in for the QTOBooster product executable; it does nothing when run.
+// Stand-in for the product executable (see QtoBooster.csproj); it does nothing when run.
 static class Program
 {
     static void Main()

@@ -146,12 +146,12 @@ namespace exnAuthorizeApp
         private void sbCopyMachineKey_Click(object sender, EventArgs e)
         {
             Activatar.ProductLicenseManager lic = new Activatar.ProductLicenseManager();
-            string str = lic.MachineId;
+            string machineKey = lic.MachineId;
             try
             {
                 // Clipboard failures are swallowed, so no confirmation message appears when
                 // copying fails.
-                Clipboard.SetText(str);
+                Clipboard.SetText(machineKey);
                 ilLIB.MsgBoxRsrc("MachineKeyToClipboard", false);
             }
             catch (Exception)

@@ -168,8 +168,7 @@ namespace exnAuthorizeApp
             strList.Add($"Info.txt file : '{cad.ApplicationFolderPath}'");
             strList.Add("");
 
-            string machineName = System.Environment.MachineName;
-            strList.Add($"Machine name : {machineName}");
+            strList.Add($"Machine name : {System.Environment.MachineName}");
 
             object productName = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "ProductName", "");
             strList.Add(string.Format("Version : {0} {1}bit", productName, ILStandardLIB.ilStandardLIB.Is64BitMode ? 64 : 32));
@@ -205,7 +204,6 @@ namespace exnAuthorizeApp
             }
             catch
             {
-                ;
             }
 
             // Overwrites any previous Info.txt and then opens it in Notepad.
